@@ -202,15 +202,14 @@ namespace MyBlackBook
                                             IsolatedStorageFile.GetUserStoreForApplication();
 
                     // open from media library and save as a file to be stored
-                    IsolatedStorageFileStream isoFileStream = isoFile.OpenFile(Data.AppSettings.SelectedPerson.PhotoFileName, FileMode.OpenOrCreate);
+                    IsolatedStorageFileStream isoFileStream = isoFile.OpenFile(Data.AppSettings.SelectedPerson.PhotoFileName, FileMode.Create);
 
                     // This assumes imgPerson holds a bitmap whenever PhotoFileName is set, which
                     // happens after a photo is picked or loaded.
                     WriteableBitmap wb = new WriteableBitmap(imgPerson.Source as BitmapSource);
 
-                    // Written at quality 100 and full size. OpenOrCreate does not shorten an
-                    // existing file, so a smaller new JPEG keeps the old file's extra bytes after
-                    // its end.
+                    // Written at quality 100 and full size. Create empties an existing file first,
+                    // so a smaller new JPEG leaves none of the old file's bytes after its end.
                     wb.SaveJpeg(isoFileStream, wb.PixelWidth, wb.PixelHeight, 0, 100);
 
                     isoFileStream.Close();

@@ -144,5 +144,15 @@ namespace MyBlackBook
         {
             _loaded = true;
         }
+
+        public void ShowSelection()
+        {
+            VisualStateManager.GoToState(this, "Selected", true);
+        }
+
+        public void HideSelection()
+        {
+            VisualStateManager.GoToState(this, "Unselected", true);
+        }
     }
 }
