@@ -69,19 +69,17 @@ namespace Phone
             UIElement page = (UIElement)frame.Content;
             if (words[0] == "back")
                 return frame.GoBack();
-            if (words[0] == "menu" && words.Length > 1)
+            ApplicationBarMenuItem item = ((PhoneApplicationPage)page).ApplicationBar?.MenuItems.Cast<ApplicationBarMenuItem>().FirstOrDefault(m => words[0] == "menu" && m.Text == words.Last());
+            if (item != null)
             {
-                ApplicationBarMenuItem item = ((PhoneApplicationPage)page).ApplicationBar?.MenuItems.Cast<ApplicationBarMenuItem>().FirstOrDefault(m => m.Text == line.Substring(5));
-                if (item == null)
-                    Console.WriteLine("No menu item " + line.Substring(5));
-                item?.RaiseClick();
+                item.RaiseClick();
                 return true;
             }
 
             ListBox list = All(page, true).OfType<ListBox>().FirstOrDefault();
-            int number;
+            int number = 0;
             bool numbered = words.Length > 1 && int.TryParse(words[1], out number) && list != null && number >= 1 && number <= list.Items.Count;
-            object listItem = numbered ? list.Items[int.Parse(words[1]) - 1] : null;
+            object listItem = numbered ? list.Items[number - 1] : null;
             if (words[0] == "select" && numbered)
             {
                 list.SelectedItem = listItem;
