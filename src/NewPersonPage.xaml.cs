@@ -110,15 +110,17 @@ namespace MyBlackBook
 
                     if (isoFile.FileExists(Data.AppSettings.SelectedPerson.PhotoFileName))
                     {
-                        IsolatedStorageFileStream isfs = isoFile.OpenFile(Data.AppSettings.SelectedPerson.PhotoFileName, FileMode.OpenOrCreate);
-                        StreamReader sr = new StreamReader(isfs);
+                        using (IsolatedStorageFileStream isfs = isoFile.OpenFile(Data.AppSettings.SelectedPerson.PhotoFileName, FileMode.OpenOrCreate))
+                        {
+                            StreamReader sr = new StreamReader(isfs);
 
-                        BitmapImage bi = new BitmapImage();
-                        bi.SetSource(sr.BaseStream);
-                        imgPerson.Source = bi;
+                            BitmapImage bi = new BitmapImage();
+                            bi.SetSource(sr.BaseStream);
+                            imgPerson.Source = bi;
 
-                        sr.Close(); // close the reader
-                        isfs.Close(); // close the file
+                            sr.Close(); // close the reader
+                            isfs.Close(); // close the file
+                        }
                     }
                 }
             }
@@ -196,7 +198,7 @@ namespace MyBlackBook
                 UpdateValues();
 
                 // save the photo if it exists
-                if (Data.AppSettings.SelectedPerson.PhotoFileName != string.Empty)
+                if (Data.AppSettings.SelectedPerson.PhotoFileName != string.Empty && imgPerson.Source != null)
                 {
                     IsolatedStorageFile isoFile =
                                             IsolatedStorageFile.GetUserStoreForApplication();
@@ -204,8 +206,8 @@ namespace MyBlackBook
                     // open from media library and save as a file to be stored
                     IsolatedStorageFileStream isoFileStream = isoFile.OpenFile(Data.AppSettings.SelectedPerson.PhotoFileName, FileMode.Create);
 
-                    // This assumes imgPerson holds a bitmap whenever PhotoFileName is set, which
-                    // happens after a photo is picked or loaded.
+                    // imgPerson holds a bitmap once a photo is picked or loaded; a name whose photo
+                    // was never loaded, such as one picked and then cancelled, writes no file.
                     WriteableBitmap wb = new WriteableBitmap(imgPerson.Source as BitmapSource);
 
                     // Written at quality 100 and full size. Create empties an existing file first,

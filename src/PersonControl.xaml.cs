@@ -70,16 +70,18 @@ namespace MyBlackBook
                     if (myStore.FileExists(_person.PhotoFileName))
                     {
 
-                        IsolatedStorageFileStream myFileStream = myStore.OpenFile(_person.PhotoFileName, FileMode.OpenOrCreate);
-                        StreamReader sr = new StreamReader(myFileStream);
-                        BitmapImage image = new BitmapImage();
-                        image.SetSource(sr.BaseStream);
-                        imgPerson.ImageOpened += new EventHandler<RoutedEventArgs>(imgPerson_ImageOpened);
-                        imgPerson.Source = image;
+                        using (IsolatedStorageFileStream myFileStream = myStore.OpenFile(_person.PhotoFileName, FileMode.OpenOrCreate))
+                        {
+                            StreamReader sr = new StreamReader(myFileStream);
+                            BitmapImage image = new BitmapImage();
+                            image.SetSource(sr.BaseStream);
+                            imgPerson.ImageOpened += new EventHandler<RoutedEventArgs>(imgPerson_ImageOpened);
+                            imgPerson.Source = image;
                         
                        
-                        sr.Close();
-                        myFileStream.Close();
+                            sr.Close();
+                            myFileStream.Close();
+                        }
                     }
                 }
                 else
@@ -93,6 +95,7 @@ namespace MyBlackBook
             catch (Exception ex)
             {
                 string s = ex.Message;
+                _loaded = true;
             }
         }
 

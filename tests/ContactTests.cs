@@ -43,6 +43,10 @@ namespace MyBlackBook.Tests
             Assert.Contains("1. * . . . . Ann Lee, 999", edited);
             Assert.DoesNotContain("2. ", edited);
             Assert.Contains("1. * . . . . Ann Lee, 999", Phone.Screen(phone.Run()));
+
+            // a photo picked and then cancelled leaves a name with no file, which Save must pass over
+            phone.Run("select 1", "tap btnEdit", "tap btnSelectPhoto", phone.Picture(8, 6), "tap btnDetails");
+            Assert.Contains("1. * . . . . Ann Lee, 777", Phone.Screen(phone.Run("select 1", "tap btnEdit", "type txtPhoneNumber 777", "tap btnSave")));
         }
 
         [Fact]
