@@ -117,11 +117,7 @@ namespace MyBlackBook
             }
         }
 
-        /// <summary>
-        /// Handler for the last name box, wired by this name in the page markup; renaming it means
-        /// changing the markup too.
-        /// </summary>
-        private void checkBox1_Checked(object sender, RoutedEventArgs e)
+        private void chkLastName_Checked(object sender, RoutedEventArgs e)
         {
             if (chkLastName.IsChecked == true)
             {
