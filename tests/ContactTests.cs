@@ -45,7 +45,7 @@ namespace MyBlackBook.Tests
             Assert.Contains("1. * . . . . Ann Lee, 999", Phone.Screen(phone.Run()));
 
             // a photo picked and then cancelled leaves a name with no file, which Save must pass over
-            phone.Run("select 1", "tap btnEdit", "tap btnSelectPhoto", phone.Picture(8, 6), "tap btnDetails");
+            phone.Run("select 1", "tap btnEdit", "tap btnSelectPhoto", phone.Picture(8, 6), "tap btnCancel");
             Assert.Contains("1. * . . . . Ann Lee, 777", Phone.Screen(phone.Run("select 1", "tap btnEdit", "type txtPhoneNumber 777", "tap btnSave")));
         }
 
@@ -132,7 +132,7 @@ namespace MyBlackBook.Tests
         public void CancelReturnsWithoutAddingTheContact()
         {
             using Phone phone = new Phone();
-            string cancelled = Phone.Screen(phone.Run("tap btnAdd", "type txtFirstName Ann", "tap btnDetails"));
+            string cancelled = Phone.Screen(phone.Run("tap btnAdd", "type txtFirstName Ann", "tap btnCancel"));
             Assert.Contains("== MainPage\nMY BLACK BOOK\n[ad]\n(empty list)", cancelled);
             Assert.Contains("(empty list)", Phone.Screen(phone.Run()));
         }
