@@ -87,9 +87,7 @@ namespace MyBlackBook
 
             foreach (Person p in Data.People)
             {
-                PersonControl pControl = new PersonControl(p);
-               
-                result.Add(pControl);
+                result.Add(new PersonControl(p));
 
                
             }

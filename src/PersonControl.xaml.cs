@@ -94,7 +94,6 @@ namespace MyBlackBook
             }
             catch (Exception ex)
             {
-                string s = ex.Message;
                 _loaded = true;
             }
         }
